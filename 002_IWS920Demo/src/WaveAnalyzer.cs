@@ -1,4 +1,5 @@
 using System;
+using IWS920Command;
 
 namespace IWS920Demo
 {
