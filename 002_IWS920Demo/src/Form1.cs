@@ -281,6 +281,22 @@ namespace IWS920Demo
                     analyzer = new WaveAnalyzer((int)Properties.Settings.Default.SampleBufferCount);
                     serialPort.PortName = dialog.portName;
                     serialPort.Open();
+                    // Mono never raises DataReceived on Linux, so a thread polls the port instead.
+                    if (Type.GetType("Mono.Runtime") != null)
+                    {
+                        new System.Threading.Thread(() =>
+                        {
+                            try
+                            {
+                                while (serialPort.IsOpen)
+                                {
+                                    if (serialPort.BytesToRead > 0) serialPort_DataReceived(serialPort, null);
+                                    else System.Threading.Thread.Sleep(10);
+                                }
+                            }
+                            catch (InvalidOperationException) { }
+                        }) { IsBackground = true }.Start();
+                    }
 
                     connectStatusLabel.Text = "IWS920: 接続済み";
                     connectToolStripMenuItem.Text = "切断(&D)";
