@@ -417,10 +417,11 @@ namespace IWS920Demo
             // 最後の検出波形の高さに表示が収まるように拡大率を計算する。
             if (analyzer == null) return;
 
-            if (!Double.IsNaN(analyzer.LastTopEnvelope) && !Double.IsNaN(analyzer.LastBottomEnvelope))
+            if (!Double.IsNaN(analyzer.LastTopEnvelope) && !Double.IsNaN(analyzer.LastBottomEnvelope)
+                && analyzer.LastTopEnvelope != analyzer.LastBottomEnvelope)
             {
                 // Scales the last envelope height to 40 pixels, e.g. top 0.6 and bottom 0.4 gives
-                // a zoom of 200. If top equals bottom, this divides by zero.
+                // a zoom of 200. Equal envelopes (no signal yet) leave the zoom as it is.
                 y_zoom = 40 / (analyzer.LastTopEnvelope - analyzer.LastBottomEnvelope);
                 Properties.Settings.Default.YZoomRate = (decimal)y_zoom;
                 Properties.Settings.Default.Save();

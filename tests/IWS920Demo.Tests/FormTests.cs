@@ -55,6 +55,19 @@ namespace IWS920Demo.Tests
         }
 
         [Fact]
+        public void AutoScaleBeforeAnySignalKeepsTheZoom()
+        {
+            decimal zoom = Settings.Default.YZoomRate;
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                ReceiveTests.AnalyzerField.SetValue(form, new WaveAnalyzer(1200));
+                Find<Button>(form, "button1").PerformClick();
+                Assert.Equal(zoom, Settings.Default.YZoomRate);
+            }
+        }
+
+        [Fact]
         public void ConfigDialogSavesOnOkOnly()
         {
             decimal before = Settings.Default.SpO2C;

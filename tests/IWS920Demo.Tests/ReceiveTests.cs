@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using IWS920Demo.Properties;
 using Xunit;
 
 namespace IWS920Demo.Tests
@@ -21,9 +22,11 @@ namespace IWS920Demo.Tests
         static readonly string SensorSim = Path.GetFullPath(Path.Combine(BinDir, "../../../../../stubs/SensorSim/bin",
             new DirectoryInfo(BinDir).Parent.Name, "net10.0/SensorSim.dll"));
 
+        internal static readonly FieldInfo AnalyzerField = typeof(Form1).GetField("analyzer", BindingFlags.NonPublic | BindingFlags.Instance);
+
         static WaveAnalyzer Analyzer(Form1 form)
         {
-            return (WaveAnalyzer)typeof(Form1).GetField("analyzer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return (WaveAnalyzer)AnalyzerField.GetValue(form);
         }
 
         static double Number(string text)
@@ -111,6 +114,20 @@ namespace IWS920Demo.Tests
                 FormTests.Pump(1200);
                 Assert.StartsWith("受信カウント: ", counted);
                 Assert.True(int.Parse(Find(form, 1).Text.Substring(8)) > int.Parse(counted.Substring(8)));
+                // 自動調整 fits the last wave's height into 40 pixels and keeps the zoom
+                decimal zoom = Settings.Default.YZoomRate;
+                try
+                {
+                    FormTests.Find<Button>(form, "button1").PerformClick();
+                    Settings.Default.Reload();
+                    Assert.InRange(Settings.Default.YZoomRate, 100m, 100000m);
+                    Assert.NotEqual(zoom, Settings.Default.YZoomRate);
+                }
+                finally
+                {
+                    Settings.Default.YZoomRate = zoom;
+                    Settings.Default.Save();
+                }
             });
             Assert.True(lines.Length >= 10);
             for (int i = 8; i < lines.Length; i++)
