@@ -174,9 +174,10 @@ namespace IWS920Command
                 return;
             }
 
-            // Reads only what is already buffered. BytesToRead can exceed buffer_size, in which
-            // case Read returns at most 4096 bytes and leaves the rest for the next event.
-            int received_size = sp.Read(recv_buffer, 0, sp.BytesToRead);
+            // Reads only what is already buffered, at most buffer_size bytes. The rest stays in the
+            // port and is read on a later event.
+            int received_size = sp.Read(recv_buffer, 0,
+                sp.BytesToRead > recv_buffer.Length ? recv_buffer.Length : sp.BytesToRead);
             for (int i = 0; i < received_size; i++)
             {
                 packet_buffer[packet_buffer_count] = recv_buffer[i];

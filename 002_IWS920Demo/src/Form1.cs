@@ -167,9 +167,8 @@ namespace IWS920Demo
             else if(drag_state == DragState.DRAG_SCALE)
             {
                 // Each pixel dragged down shrinks the zoom by 1% of its current value, and
-                // dragging up enlarges it. Dragging 100 pixels down in one move makes the zoom
-                // exactly zero.
-                y_zoom = y_zoom * (1 - (e.Y - dragpoint_start.Y) / 100.0);
+                // dragging up enlarges it. However far one move goes, the zoom stays above zero.
+                y_zoom = y_zoom * Math.Pow(0.99, e.Y - dragpoint_start.Y);
                 dragpoint_start.Y = e.Y;
             }
         }
@@ -181,6 +180,7 @@ namespace IWS920Demo
             {
                 ResetCanvas();
             }
+            dlg.Dispose();
         }
 
         /// <summary>
@@ -370,8 +370,8 @@ namespace IWS920Demo
         private void Form1_Resize(object sender, EventArgs e)
         {
             // Skipped when minimized: the canvas would get a size of zero or less there, and a
-            // Bitmap cannot be created at that size.
-            if (this.WindowState == FormWindowState.Normal)
+            // Bitmap cannot be created at that size. Maximizing resets it like any other resize.
+            if (this.WindowState != FormWindowState.Minimized)
             {
                 ResetCanvas();
             }

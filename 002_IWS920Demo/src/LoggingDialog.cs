@@ -94,8 +94,9 @@ namespace IWS920Demo {
         }
 
         private void fileSelectButton_Click(object sender, EventArgs e) {
-            saveFileDialog.ShowDialog();
-            outputFileTextBox.Text = saveFileDialog.FileName;
+            if(saveFileDialog.ShowDialog() == DialogResult.OK) {
+                outputFileTextBox.Text = saveFileDialog.FileName;
+            }
         }
 
         /// <summary> 
