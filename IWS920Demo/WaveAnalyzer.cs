@@ -124,20 +124,20 @@ namespace IWS920Demo
         public bool AddData(double raw_r, double raw_ir) {
             bool new_data_available = false;
 
-            // x and y keep the low-passed level including DC, because the ratio below divides by
-            // them.
-            double x = lpf_r.filter(raw_r);
-            double y = lpf_ir.filter(raw_ir);
-            double t = hpf_r.filter(x);
-            double u = hpf_ir.filter(y);
+            // lpf_out_r and lpf_out_ir keep the low-passed level including DC, because the ratio
+            // below divides by them.
+            double lpf_out_r = lpf_r.filter(raw_r);
+            double lpf_out_ir = lpf_ir.filter(raw_ir);
+            double pulse_r = hpf_r.filter(lpf_out_r);
+            double pulse_ir = hpf_ir.filter(lpf_out_ir);
 
             // The noise buffers get only the high-pass on raw input, so they keep the band above
             // the low-pass cutoff that dataR and dataIR lose.
             noiseR[dataIndex] = hpf_r_raw.filter(raw_r);
             noiseIR[dataIndex] = hpf_ir_raw.filter(raw_ir);
 
-            dataR[dataIndex] = t;
-            dataIR[dataIndex] = u;
+            dataR[dataIndex] = pulse_r;
+            dataIR[dataIndex] = pulse_ir;
             dataIndex++;
             if (dataIndex == dataWindowSize) { dataIndex = 0; }
 
@@ -145,7 +145,7 @@ namespace IWS920Demo
 
 
             // 脈検出
-            if (is_falling && bottom_envelope > u) {
+            if (is_falling && bottom_envelope > pulse_ir) {
                 // 上昇開始
                 is_falling = false;
 
@@ -182,9 +182,9 @@ namespace IWS920Demo
                 }
                 acr_rms = Math.Sqrt(acr_rms / dataWindowSize);
                 irr_rms = Math.Sqrt(irr_rms / dataWindowSize);
-                // ratio = (red RMS / x) / (IR RMS / y), using the current low-passed samples as
-                // the level. x or y of 0 gives an infinite or NaN result.
-                last_ratio = acr_rms / x / (irr_rms / y);
+                // ratio = (red RMS / lpf_out_r) / (IR RMS / lpf_out_ir), using the current low-passed
+                // samples as the level. lpf_out_r or lpf_out_ir of 0 gives an infinite or NaN result.
+                last_ratio = acr_rms / lpf_out_r / (irr_rms / lpf_out_ir);
 
                 // The settings are decimal and cast to double. With the defaults 110 and 25, a
                 // ratio of 0.6 gives 110 - 15 = 95.
@@ -204,12 +204,12 @@ namespace IWS920Demo
                 // 脈間距離カウンタリセット
                 beat_distance = 0;
 
-            } else if (!is_falling && top_envelope < u) {
+            } else if (!is_falling && top_envelope < pulse_ir) {
                 // 下降開始
                 is_falling = true;
 
-                // A new beat can only count after u has exceeded the top envelope, which gives
-                // hysteresis between beats.
+                // A new beat can only count after pulse_ir has exceeded the top envelope, which
+                // gives hysteresis between beats.
                 beat_distance++;
 
             } else {
@@ -219,8 +219,8 @@ namespace IWS920Demo
                 // extreme they are at 0.99^100 ≈ 0.37 of their value.
                 top_envelope *= 0.99;
 
-                if (top_envelope < u) { top_envelope = u; }
-                if (bottom_envelope > u) { bottom_envelope = u; }
+                if (top_envelope < pulse_ir) { top_envelope = pulse_ir; }
+                if (bottom_envelope > pulse_ir) { bottom_envelope = pulse_ir; }
 
                 beat_distance++;
             }
