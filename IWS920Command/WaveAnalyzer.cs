@@ -172,8 +172,7 @@ namespace IWS920Command
                 last_std = Math.Sqrt(last_std / BEAT_HISTORY_SIZE);
 
                 beat_index++;
-                // Equal to BEAT_HISTORY_SIZE. Change the two together.
-                if (beat_index == 6) { beat_index = 0; }
+                if (beat_index == BEAT_HISTORY_SIZE) { beat_index = 0; }
                   
                 // calculate last ratio R
                 double ac_r = 0.0;
