@@ -196,8 +196,8 @@ namespace IWS920Command
                 // 1, 4 and 5 then hold bytes from this frame.
                 packet_buffer_count=0;
                 // read raw data
-                r = (((ushort)(packet_buffer[0] & 0x0F) << 7) | (ushort)(packet_buffer[1] & 0x7F)) / (double)2048;
-                ir = (((ushort)(packet_buffer[4] & 0x0F) << 7) | (ushort)(packet_buffer[5] & 0x7F)) / (double)2048;
+                r = (((packet_buffer[0] & 0x0F) << 7) | (packet_buffer[1] & 0x7F)) / 2048.0;
+                ir = (((packet_buffer[4] & 0x0F) << 7) | (packet_buffer[5] & 0x7F)) / 2048.0;
 
                 // feed raw data to analyzer
                 if (raw_mode)

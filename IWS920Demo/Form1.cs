@@ -89,7 +89,7 @@ namespace IWS920Demo
             y_margin = this.Height - canvas.Height;
 
             // オフセットと拡大率の設定
-            y_zoom = (double)(Properties.Settings.Default.YZoomRate);
+            y_zoom = (double)Properties.Settings.Default.YZoomRate;
             noiseFilterToolStripMenuItem.Checked = Properties.Settings.Default.LPF;
 
             // 描画点バッファ確保
@@ -219,10 +219,10 @@ namespace IWS920Demo
                     packet_buffer_count = 0;
 
                     // 上位バイトの bit 3-0 と下位バイトの bit 6-0 から2^11階調のデータを作る。
-                    raw_r  = (((ushort)(packet_buffer[0] & 0x0f) << 7) | ((ushort)(packet_buffer[1] & 0x7f)))/(double)(1 << 11);
+                    raw_r  = (((packet_buffer[0] & 0x0f) << 7) | (packet_buffer[1] & 0x7f))/(double)(1 << 11);
                     // Same decoding for IR from bytes 4 and 5. Bytes 2-3 and 6-7 of the packet are
                     // never read here.
-                    raw_ir = (((ushort)(packet_buffer[4] & 0x0f) << 7) | ((ushort)(packet_buffer[5] & 0x7f)))/(double)(1 << 11);
+                    raw_ir = (((packet_buffer[4] & 0x0f) << 7) | (packet_buffer[5] & 0x7f))/(double)(1 << 11);
 
                     // データ処理
                     bool is_beated = analyzer.AddData(raw_r, raw_ir);
@@ -361,7 +361,7 @@ namespace IWS920Demo
             // the waveforms.
             g_canvas.DrawLine(border_pen, 0, canvas.Height - (int)(y_offset), canvas.Width, canvas.Height - (int)(y_offset));
             // The label sits one font height above the baseline so it does not overlap the line.
-            g_canvas.DrawString("0.0", font, font_brush, font.Size, (float)(canvas.Height - (font.Height + (int)(y_offset))));
+            g_canvas.DrawString("0.0", font, font_brush, font.Size, canvas.Height - (font.Height + (int)(y_offset)));
 
             // 画面に反映
             canvas.Image = screen;
