@@ -48,7 +48,7 @@ namespace IWS920Demo
             this.serialPort = new System.IO.Ports.SerialPort(this.components);
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.connectStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
-            this.dataCountStatusStrip = new System.Windows.Forms.ToolStripStatusLabel();
+            this.dataCountStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.signalLevelStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.drawTimer = new System.Windows.Forms.Timer(this.components);
             this.statusTimer = new System.Windows.Forms.Timer(this.components);
@@ -185,7 +185,7 @@ namespace IWS920Demo
             resources.ApplyResources(this.statusStrip, "statusStrip");
             this.statusStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.connectStatusLabel,
-            this.dataCountStatusStrip,
+            this.dataCountStatusLabel,
             this.signalLevelStatusLabel});
             this.statusStrip.Name = "statusStrip";
             // 
@@ -194,10 +194,10 @@ namespace IWS920Demo
             resources.ApplyResources(this.connectStatusLabel, "connectStatusLabel");
             this.connectStatusLabel.Name = "connectStatusLabel";
             // 
-            // dataCountStatusStrip
+            // dataCountStatusLabel
             // 
-            resources.ApplyResources(this.dataCountStatusStrip, "dataCountStatusStrip");
-            this.dataCountStatusStrip.Name = "dataCountStatusStrip";
+            resources.ApplyResources(this.dataCountStatusLabel, "dataCountStatusLabel");
+            this.dataCountStatusLabel.Name = "dataCountStatusLabel";
             // 
             // signalLevelStatusLabel
             // 
@@ -321,7 +321,7 @@ namespace IWS920Demo
         private System.Windows.Forms.Label qtyLabel;
         private System.Windows.Forms.ToolStripStatusLabel signalLevelStatusLabel;
         private System.Windows.Forms.ToolStripMenuItem loggingToolStripMenuItem;
-        private System.Windows.Forms.ToolStripStatusLabel dataCountStatusStrip;
+        private System.Windows.Forms.ToolStripStatusLabel dataCountStatusLabel;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripMenuItem propertiesToolStripMenuItem;
         private System.Windows.Forms.Button button1;

@@ -379,7 +379,7 @@ namespace IWS920Demo
 
         private void statusTimer_Tick(object sender, EventArgs e)
         {
-            dataCountStatusStrip.Text = String.Format("受信カウント: {0:d}", analyzer.DataCount);
+            dataCountStatusLabel.Text = String.Format("受信カウント: {0:d}", analyzer.DataCount);
 
             heartRateLabel.Text = String.Format("{0:f0}", analyzer.LastHeartRate);
             // Lower values are better: under 25 is green, under 50 is orange, and anything else is
